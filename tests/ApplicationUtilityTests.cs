@@ -16,8 +16,8 @@ public class ApplicationUtilityTests
 	{
 		string id = Guid.NewGuid().ToString();
 		Assert.False(ApplicationUtility.IsAlreadyRunning(id));
-		Assert.False(ApplicationUtility.IsAlreadyRunning(id + "-other"));
 		Assert.True(ApplicationUtility.IsAlreadyRunning(id));
+		Assert.False(ApplicationUtility.IsAlreadyRunning(id + "-other"));
 	}
 
 	[Fact]
