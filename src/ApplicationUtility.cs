@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
@@ -131,10 +132,21 @@ namespace System.Windows.Forms
 					IntPtr handle = NativeMethods.OpenProcess(NativeMethods.PROCESS_QUERY_INFORMATION, 0, process.Id);
 					if (handle != IntPtr.Zero)
 					{
+						NativeMethods.CloseHandle(handle);
+						string fileName;
+						try
+						{
+							fileName = process.MainModule.FileName;
+						}
+						catch (Win32Exception)
+						{
+							// A process of another bitness, or whose modules can't be read, is skipped.
+							continue;
+						}
 						// A copy with the identical executable path is taken at once; a match
 						// found only by assembly identity is remembered but the search keeps going
 						// in case an exact path match appears later.
-						if (process.MainModule.FileName == currentProcessFileName)
+						if (fileName == currentProcessFileName)
 						{
 							if (IsSameAssembly(process) == false)
 							{

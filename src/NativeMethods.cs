@@ -10,6 +10,9 @@ namespace System.Windows.Forms
 		[DllImport("kernel32.dll")]
 		internal static extern IntPtr OpenProcess(uint dwDesiredAccess, int bInheritHandle, int dwProcessId);
 
+		[DllImport("kernel32.dll")]
+		internal static extern bool CloseHandle(IntPtr hObject);
+
 		[DllImport("user32.dll")]
 		internal static extern bool IsZoomed(IntPtr hWnd);
 

@@ -13,6 +13,9 @@ void *OpenProcess(unsigned int access, int inherit, int pid)
 	return readlink(link, image, sizeof image) > 0 ? (void *)(intptr_t)pid : NULL;
 }
 
+/* The handle above holds nothing, so closing it releases nothing. */
+int CloseHandle(void *handle) { return 1; }
+
 /* There are no windows here: these change nothing. */
 int IsZoomed(void *hWnd) { return 0; }
 int ShowWindow(void *hWnd, int nCmdShow) { return 0; }
